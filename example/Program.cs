@@ -28,20 +28,18 @@ namespace Example {
             if (e is BinaryExpression) Console.Write(")");
         }
 
-        public override void visit(MainBlock block) {
-            foreach (var st in block.statements.statements) {
-                st.visit(this);
-                Console.WriteLine();
-            }
-        }
-        public override void visit(StatementList list) {
-            Console.WriteLine("{");
-            depth++;
-            foreach (var st in list.statements) {
+        private void Lines(List<Statement> statements) {
+            foreach (var st in statements) {
                 Console.Write(new string(' ', 4 * depth));
                 st.visit(this);
                 Console.WriteLine();
             }
+        }
+        public override void visit(MainBlock block) => Lines(block.statements.statements);
+        public override void visit(StatementList list) {
+            Console.WriteLine("{");
+            depth++;
+            Lines(list.statements);
             depth--;
             Console.Write(new string(' ', 4 * depth) + "}");
         }
@@ -68,16 +66,13 @@ namespace Example {
                 st.ElseBody.visit(this);
             }
         }
-        public override void visit(VarDefStatement st) {
-            Console.Write(Text(st.Type) + " ");
-            st.Names.visit(this);
+        private void Declare(VarType type, SyntaxTreeNode names) {
+            Console.Write(Text(type) + " ");
+            names.visit(this);
             Console.Write(";");
         }
-        public override void visit(VarWithIndexDefStatement st) {
-            Console.Write(Text(st.Type) + " ");
-            st.Vars.visit(this);
-            Console.Write(";");
-        }
+        public override void visit(VarDefStatement st) => Declare(st.Type, st.Names);
+        public override void visit(VarWithIndexDefStatement st) => Declare(st.Type, st.Vars);
         private void Names<T>(List<T> vars) where T : VarNode {
             for (int i = 0; i < vars.Count; i++) {
                 if (i > 0) Console.Write(", ");
