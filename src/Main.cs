@@ -9,7 +9,7 @@ namespace SyntaxTree {
     public abstract class Visitor { 
         public virtual void visit(SyntaxTreeNode _SyntaxTreeNode) { }
 
-        public virtual void visit(Statement _SyntaxTree) { }
+        public virtual void visit(Statement _Statement) { }
         
         public virtual void visit(AssignStatement _AssignStatement) { }
         public virtual void visit(WhileStatement _WhileStatement) { }
@@ -18,9 +18,9 @@ namespace SyntaxTree {
         public virtual void visit(VarList _VarList) { }
         public virtual void visit(StatementList _StatementList) { }
         public virtual void visit(VarWithIndexList _VarWithIndexList) { }
-        public virtual void visit(IfStatement _IfStatemente) { }
+        public virtual void visit(IfStatement _IfStatement) { }
 
-        public virtual void visit(Expression _BlockStatement) { }
+        public virtual void visit(Expression _Expression) { }
         public virtual void visit(BinaryExpression _BinaryNode) { }
         public virtual void visit(UnaryExpression _UnaryNode) { }
         public virtual void visit(VarNode _VarNode) { }
